@@ -1,0 +1,9 @@
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Has no members and only marks other types.
+    /// </summary>
+    internal sealed class EmbeddedAttribute : System.Attribute
+    {
+    }
+}
