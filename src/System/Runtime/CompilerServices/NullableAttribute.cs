@@ -13,6 +13,8 @@ namespace System.Runtime.CompilerServices
         Inherited = false)]
     internal sealed partial class NullableContextAttribute : Attribute
     {
+        public readonly byte Flag;
+
         /// <summary>
         /// Flag is a single byte that applies to the whole type or member.
         /// </summary>
@@ -34,6 +36,8 @@ namespace System.Runtime.CompilerServices
         Inherited = false)]
     internal sealed partial class NullableAttribute : Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// One flag stands for the whole type.
         /// </summary>
@@ -54,6 +58,8 @@ namespace System.Runtime.CompilerServices
     [AttributeUsage(AttributeTargets.Module, AllowMultiple = false, Inherited = false)]
     internal sealed partial class RefSafetyRulesAttribute : Attribute
     {
+        public readonly int Version;
+
         /// <summary>
         /// Version is stored as given, with no range check.
         /// </summary>
