@@ -56,21 +56,21 @@ namespace Plugin
                          .Enrich.WithProperty("SourceName", Consts.SourceName)
                          .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                          .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
-                         .WriteTo.Sentry(item =>
+                         .WriteTo.Sentry(options =>
                          {
-                             item.Dsn = Consts.SentryDsn;
+                             options.Dsn = Consts.SentryDsn;
                              // Sends personally identifying data with each event.
-                             item.SendDefaultPii = true;
-                             item.StackTraceMode = StackTraceMode.Enhanced;
+                             options.SendDefaultPii = true;
+                             options.StackTraceMode = StackTraceMode.Enhanced;
                              // The Sentry sink keeps at most 200 breadcrumbs per event.
-                             item.MaxBreadcrumbs = 200;
-                             item.Environment = Consts.ReleaseType;
-                             item.Release = Consts.ReleaseVersion;
+                             options.MaxBreadcrumbs = 200;
+                             options.Environment = Consts.ReleaseType;
+                             options.Release = Consts.ReleaseVersion;
                              // Information and above become breadcrumbs, and only Warning and
                              // above are sent as Sentry events.
-                             item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
-                             item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
-                             AddIikoTags(item);
+                             options.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                             options.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                             AddIikoTags(options);
                          }).WriteTo.IikoSink()
                          .CreateLogger();
         }
@@ -79,20 +79,20 @@ namespace Plugin
         /// Each tag may be null when the host returns no terminal, group or restaurant. Each key is
         /// added once, so calling this twice on the same options would hit duplicate keys.
         /// </summary>
-        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
+        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
             // terminal?.Id.ToString() gives null rather than throwing when terminal is null.
-            item.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal?.Name);
+            options.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal?.Name);
             var terminalsGroup = PluginContext.Operations.GetHostTerminalsGroup();
-            item.DefaultTags.Add("TerminalsGroupId", terminalsGroup?.Id.ToString());
-            item.DefaultTags.Add("TerminalsGroupName", terminalsGroup?.Name);
+            options.DefaultTags.Add("TerminalsGroupId", terminalsGroup?.Id.ToString());
+            options.DefaultTags.Add("TerminalsGroupName", terminalsGroup?.Name);
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", restaurant?.Name);
-            item.DefaultTags.Add("DepartmentCode", restaurant?.DepartmentCode);
-            item.DefaultTags.Add("CompanyName", restaurant?.CompanyName);
-            item.DefaultTags.Add("DepartmentId", restaurant?.DepartmentId.ToString());
+            options.DefaultTags.Add("RestaurantName", restaurant?.Name);
+            options.DefaultTags.Add("DepartmentCode", restaurant?.DepartmentCode);
+            options.DefaultTags.Add("CompanyName", restaurant?.CompanyName);
+            options.DefaultTags.Add("DepartmentId", restaurant?.DepartmentId.ToString());
         }
 
         /// <summary>
